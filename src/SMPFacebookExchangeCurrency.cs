@@ -16,6 +16,7 @@ using Facebook.Unity;
 		public void Initialize()
 		{
 			if (FB.IsInitialized && FB.IsLoggedIn) {
+				OnCompletePriceParsing(Resources.Load<TextAsset>("PackPrices").text);
 			}
 		}
 

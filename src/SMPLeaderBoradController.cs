@@ -17,6 +17,7 @@ public class SMPLeaderBoradController : MonoBehaviour {
 	public void CloseLeaderBorad(RectTransform button)
 	{
 		button.AnimationBobblePlay(delegate() {
+            DTGameSystem.Instance.navigation._gameState = GAMESTATE.HOME_SCREEN;
             panel_leaderborad.gameObject.SetActive(false);
 		});
 	}
