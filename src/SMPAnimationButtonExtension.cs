@@ -63,7 +63,7 @@ public static class SMPAnimationButtonExtension
     public static void AnimationButtonBackPlay(this RectTransform button, Action action)
     {
         Vector2 scale = new Vector2(1.3f, 1.3f);
-        Vector2 position_Original = button.localPosition;
+        Vector2 position_Original = button.anchoredPosition;
         Vector2 position = new Vector2(position_Original.x + 0.18f * 100, position_Original.y - 0.18f * 100);
         LeanTween.move(button, position, 0.02f).setEase(LeanTweenType.easeOutBack).setOnComplete(delegate()
         {
@@ -106,7 +106,7 @@ public static class SMPAnimationButtonExtension
     public static void AnimationZoomButtonPlay(this RectTransform button, Action action)
     {
         Vector2 scale = new Vector2(1.3f, 1.3f);
-        Vector2 position_Original = button.localPosition;
+        Vector2 position_Original = button.anchoredPosition;
         Vector2 position = new Vector2(position_Original.x + 0.18f * 100, position_Original.y - 0.18f * 100);
         LeanTween.move(button, position, 0.02f).setEase(LeanTweenType.easeOutBack).setOnComplete(delegate()
         {

@@ -86,7 +86,7 @@ using Facebook.Unity;
 		/// </summary>
 		public string GetPriceByName(string packName)
 		{
-			if (packPrices == null)
+			if (packPrices == null || priceTexts == null || priceTexts.Length < packPrices.Length)
 				return "?";
 			for (int i = 0; i < packPrices.Length; i++) 
 			{

@@ -174,6 +174,10 @@ public class JobTests
         Assert.True(banner.IsShowing);
         AdService.ShowBannter(false);
         Assert.False(banner.IsShowing);
+        AdService.ShowBannter(true);
+        AdService.DestroyBanner();
+        AdService.ShowBannter(true);
+        Assert.True(banner.IsShowing);
 
         AdService.ShowInterstial(3);
         Assert.Equal(0, interstitial.ShownCount);
@@ -223,7 +227,8 @@ public class JobTests
     public void ButtonAnimations()
     {
         var button = scene.helpButton;
-        var start = button.localPosition;
+        button.anchoredPosition = new Vector2(5, 7);
+        var start = button.anchoredPosition;
         var animations = new Action<RectTransform, Action>[]
         {
             SMPAnimationButtonExtension.AnimationBounce, SMPAnimationButtonExtension.AnimationButtonPlay,
@@ -239,12 +244,12 @@ public class JobTests
             for (int frame = 0; frame < 60 && (calls == 0 || LeanTween.isTweening(button.gameObject)); frame++)
             {
                 Scene.Play(Scene.Frame);
-                moved |= button.localScale.x > 1.01f || button.localPosition.x > start.x;
+                moved |= button.localScale.x > 1.01f || button.anchoredPosition.x > start.x;
             }
             Assert.True(moved);
             Assert.Equal(1, calls);
             Assert.Equal((Vector3)new Vector2(1, 1), (Vector3)(Vector2)button.localScale);
-            Assert.Equal(start, button.localPosition);
+            Assert.Equal(start, button.anchoredPosition);
         }
         button.Bound();
         Scene.Play(3);

@@ -88,9 +88,10 @@ public static class LeanTween
         return Add(rectTrans, to, time, () => rectTrans.localScale, v => rectTrans.localScale = v);
     }
 
+    /// <summary>A RectTransform moves by its anchored position.</summary>
     public static LTDescr move(RectTransform rectTrans, Vector3 to, float time)
     {
-        return Add(rectTrans, to, time, () => rectTrans.localPosition, v => rectTrans.localPosition = v);
+        return Add(rectTrans, to, time, () => rectTrans.anchoredPosition, v => rectTrans.anchoredPosition = v);
     }
 
     public static bool isTweening(GameObject gameObject) { return tweens.Any(t => t.target == gameObject); }

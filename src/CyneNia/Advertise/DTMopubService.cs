@@ -113,6 +113,7 @@ namespace CyneNia.Advertise
         public void DestroyBanner()
         {
             HideBanner();
+            is_state_show = false;
         }
 
         private void HideBanner()
