@@ -112,8 +112,7 @@ namespace CyneNia.Advertise
 
         public void DestroyBanner()
         {
-            HideBanner();
-            is_state_show = false;
+            ShowBannter(false);
         }
 
         private void HideBanner()
