@@ -35,9 +35,9 @@ public class Home : MonoBehaviour {
 	{
 		DialogManager.Instance.SetLabel("OK", "Cancel", "Cancel");
 		// Only confirming quits. Cancel just closes the dialog.
-		DialogManager.Instance.ShowSelectDialog("Jewels Sea", "Do you want to Exit ?", delegate(bool obj)
+		DialogManager.Instance.ShowSelectDialog("Jewels Sea", "Do you want to Exit ?", delegate(bool ok)
 		                                        {
-			if (obj)
+			if (ok)
 			{
 				Application.Quit();
 			}
