@@ -344,7 +344,7 @@ public class JobTests
                 yield return word;
             }
         }
-        var distinct = SMPlInqExtension.DistinctBy(Source(), w => w[0]);
+        var distinct = SMPLinqExtension.DistinctBy(Source(), w => w[0]);
         Assert.Empty(read);
         Assert.Equal(new[] { "apple", "banana", "cherry" }, distinct);
     }

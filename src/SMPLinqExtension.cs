@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public static class SMPlInqExtension
+public static class SMPLinqExtension
 {
     /// <summary>
     /// Lazy. Keeps the first element for each key, in source order.
