@@ -15,13 +15,13 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, through the example's scene, then the rule cases they rest on.
+/// One test for each part of the game, through the example's scene, then the rule cases they rest on.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     Scene scene;
 
-    public JobTests()
+    public GameTests()
     {
         scene = NewScene();
     }
